@@ -146,7 +146,7 @@ public class EndDayStats : MonoBehaviour {
         foreach (ActionTrigger at in Game.Instance.actionTriggers) {
             // Only discovered families are judged; UNPROTECTED ones count as dead (-5 each),
             // PROTECTED as survivors (+2 each).
-            if (at.familyDiscovered && at.actionType == ActionTrigger.ACTION_TYPE.FAMILY && at._currentFamilyTier == ActionTrigger.FAMILY_TIERS.UNPROTECTED)
+            if (at.familyDiscovered && at.actionType == ActionTrigger.ACTION_TYPE.FAMILY && at._currentFamilyTier == ActionTrigger.FAMILY_TIERS.VULNERABLE)
                 deadFamilies.Add(at);
             if (at.familyDiscovered && at.actionType == ActionTrigger.ACTION_TYPE.FAMILY && at._currentFamilyTier == ActionTrigger.FAMILY_TIERS.PROTECTED)
                 aliveFamilies.Add(at);
