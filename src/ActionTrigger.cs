@@ -96,7 +96,8 @@ public class ActionTrigger : MonoBehaviour
 
     /// <summary>
     /// Set only by the GetPrevious tier methods when night damage goes past the lowest tier. Once
-    /// true, Update shows brokenText and never reaches the input handling again.
+    /// true, Update shows brokenText while the player stands at it and never reaches the input
+    /// handling again.
     /// </summary>
     public bool broken;
 
@@ -224,14 +225,14 @@ public class ActionTrigger : MonoBehaviour
             }
         }
 
+        if (!_interactable)
+            return;
+
         if (broken)
         {
             _gameTextTxt.text = brokenText;
             return;
         }
-
-        if (!_interactable)
-            return;
 
         switch (actionType)
         {

@@ -247,15 +247,15 @@ public class Game : Singleton<Game> {
     }
 
     /// <summary>
-    /// The clock is 12-hour. Passing 12 wraps to 1 and flips am/pm, so 12 plus 1 hour shows 1:00
-    /// pm.
+    /// The clock is 12-hour. Passing 12 wraps by 12 and flips am/pm, so 12 plus 1 hour shows 1:00
+    /// pm and 12 plus 2 hours shows 2:00 pm.
     /// </summary>
     public void SpendTime(ActionTrigger at, int numHours = 1) {
         hoursUsed += numHours;
 
         currentTime += numHours;
         if(currentTime > 12) {
-            currentTime = 1;
+            currentTime -= 12;
             if(ampm == "am") {
                 ampm = "pm";
             }

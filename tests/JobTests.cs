@@ -117,4 +117,44 @@ public class JobTests {
         Assert.Equal("Walking", P.GetComponentInChildren<Animator>().state);
         Assert.True(X > -4f);
     }
+
+    [Fact]
+    public void Job06_ServiceOrRepair() {
+        NewGame();
+        Through(Right);
+        Walk("Oven");
+        Assert.Equal("Service (Consumes 1 Resource & 1 Hour)", Text("GameText"));
+        Play("space", "wait 1");
+        Assert.Contains("Clock: 9:00 am", Lines());
+        Assert.Contains("ResourceBar/BarBG/Counter: 14/15", Lines());
+        Assert.Equal("", Text("GameText"));
+        NextDay();
+        Through(Right);
+        Walk("Fuse Box");
+        Assert.Equal("Repair & Service (Consumes 2 Resource Points & 2 Hours)", Text("GameText"));
+        G.currentTime = 12;
+        Play("space", "wait 1");
+        Assert.Contains("Clock: 2:00 pm", Lines());
+        Assert.Contains("ResourceBar/BarBG/Counter: 13/15", Lines());
+        NextDay();
+        Through(Right);
+        Walk("Refrigerator");
+        Assert.Equal("This is destroyed, it can never be fixed", Text("GameText"));
+        Play("space", "wait 1");
+        Assert.Contains("Clock: 8:00 am", Lines());
+    }
+
+    [Fact]
+    public void Rule_PastTheLowestTierAFittingBreaksAndSaysSoOnlyWhereThePlayerStands() {
+        NewGame();
+        Walk("Bedroom Window");
+        Play("space", "wait 1");
+        List<string[]> night = NextDay();
+        Assert.True(Saw(night, "GameText: " + G.innerMonologueStartDays[1]));
+        Walk("Radio");
+        Assert.Equal("Listen to the radio (Consumes 1 Hour)", Text("GameText"));
+        Walk("Bedroom Window");
+        Assert.Equal("This is destroyed, it can never be fixed", Text("GameText"));
+        Assert.DoesNotContain("Bedroom Window/Tier1", Lines()[^1]);
+    }
 }
