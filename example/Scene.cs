@@ -94,12 +94,11 @@ public static class Scene {
         return detail;
     }
 
-    static Apartment MapButton(GameObject map, string flat, ApartmentDetail detail, bool yours) {
+    static Apartment MapButton(GameObject map, string flat, bool yours) {
         GameObject go = Make(flat, map);
         go.AddComponent<Image>();
         go.AddComponent<Button>();
         Apartment button = go.AddComponent<Apartment>();
-        button.apartmentDetail = detail;
         button.yourApartment = yours;
         button.selectedColour = new Color(1f, 0.8f, 0f);
         button.unselectedColour = new Color(1f, 1f, 1f);
@@ -155,13 +154,14 @@ public static class Scene {
         stats.spaceToContinue = Label("SpaceToContinue", panel, "Press space to continue", true);
         game.endDayStats = stats;
 
-        // The details wake before the buttons, because Apartment.Awake writes to its detail.
+        // Unity fixes no wake order between objects: here the buttons wake before their details.
         GameObject map = Make("MapBG");
         Fader(map);
         MapControl mapControl = map.AddComponent<MapControl>();
         mapControl.enabled = false;
-        ApartmentDetail detail1 = Detail(map, "Flat 1"), detail2 = Detail(map, "Flat 2");
-        Apartment button1 = MapButton(map, "Flat 1", detail1, true), button2 = MapButton(map, "Flat 2", detail2, false);
+        Apartment button1 = MapButton(map, "Flat 1", true), button2 = MapButton(map, "Flat 2", false);
+        button1.apartmentDetail = Detail(map, "Flat 1");
+        button2.apartmentDetail = Detail(map, "Flat 2");
         button1.GetComponent<Button>().navigation = new Navigation { selectOnDown = button2.GetComponent<Button>() };
         button2.GetComponent<Button>().navigation = new Navigation { selectOnUp = button1.GetComponent<Button>() };
         mapControl.startApartment = button1;

@@ -474,9 +474,8 @@ public class ActionTrigger : MonoBehaviour
                 break;
 
             case ACTION_TYPE.FAMILY:
-                Game.Instance.SpendTime(this, 1);
-                // Time is always 1 hour here, even though the Awake label quotes
-                // currentResourceCost hours.
+                // Hours and resources both match the Awake label's currentResourceCost.
+                Game.Instance.SpendTime(this, currentResourceCost);
                 Game.Instance.SpendResource(this, currentResourceCost);
                 _currentFamilyTier = FAMILY_TIERS.PROTECTED;
 
@@ -558,14 +557,15 @@ public class ActionTrigger : MonoBehaviour
 
     /// <summary>
     /// Damage steps REINFORCE to THIRD_TIER to SECOND_TIER to FIRST_TIER to BROKEN, and BROKEN is
-    /// permanent. NONE moves to FIRST_TIER rather than down.
+    /// permanent. NONE, never strengthened, breaks too.
     /// </summary>
     STRENGTHEN_TIERS GetPreviousStrengthenTier(STRENGTHEN_TIERS st)
     {
         switch (st)
         {
             case STRENGTHEN_TIERS.NONE:
-                return STRENGTHEN_TIERS.FIRST_TIER;
+                broken = true;
+                return STRENGTHEN_TIERS.BROKEN;
             case STRENGTHEN_TIERS.FIRST_TIER:
                 broken = true;
                 return STRENGTHEN_TIERS.BROKEN;

@@ -41,8 +41,7 @@ public class Apartment : MonoBehaviour
 
         if (yourApartment)
         {
-            // This requires ApartmentDetail.Awake to have already run, because the owners setter
-            // writes to ownerText, which that Awake assigns.
+            // ApartmentDetail.Awake may run before or after this; the owners setter works either way.
             apartmentDetail.owners = "Your Apartment";
             owners.text = apartmentDetail._owners;
             overlayImage.gameObject.SetActive(true);

@@ -10,15 +10,16 @@ public class ApartmentDetail : MonoBehaviour
 
     public string _owners = "Unknown";
     /// <summary>
-    /// Write-only. Read _owners for the current value. Setting it before Awake has assigned
-    /// ownerText throws.
+    /// Write-only. Read _owners for the current value. Set before Awake has assigned ownerText,
+    /// the value is kept and Awake shows it.
     /// </summary>
     public string owners
     {
         set
         {
             _owners = value;
-            ownerText.text = _owners;
+            if (ownerText != null)
+                ownerText.text = _owners;
         }
     }
 

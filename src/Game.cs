@@ -247,21 +247,23 @@ public class Game : Singleton<Game> {
     }
 
     /// <summary>
-    /// The clock is 12-hour. Passing 12 wraps by 12 and flips am/pm, so 12 plus 1 hour shows 1:00
-    /// pm and 12 plus 2 hours shows 2:00 pm.
+    /// The clock is 12-hour. Reaching 12 flips am/pm and passing it wraps by 12, so 11 am plus 1
+    /// hour shows 12:00 pm and 12 pm plus 2 hours shows 2:00 pm.
     /// </summary>
     public void SpendTime(ActionTrigger at, int numHours = 1) {
         hoursUsed += numHours;
 
         currentTime += numHours;
-        if(currentTime > 12) {
-            currentTime -= 12;
+        if(currentTime >= 12 && currentTime - numHours < 12) {
             if(ampm == "am") {
                 ampm = "pm";
             }
             else {
                 ampm = "am";
             }
+        }
+        if(currentTime > 12) {
+            currentTime -= 12;
         }
 
         _clock.text = currentTime.ToString() + ":00 " + ampm;

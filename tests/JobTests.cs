@@ -171,14 +171,14 @@ public class JobTests {
         string[] tiers = { "Tier1", "Tier2", "Tier3", "Fortified" };
         for (int step = 0; step < 4; step++) {
             Play("space", "wait 1");
-            Assert.Contains($"Clock: {9 + step}:00 am", Lines());
+            Assert.Contains($"Clock: {9 + step}:00 {(step < 3 ? "am" : "pm")}", Lines());
             Assert.Contains($"ResourceBar/BarBG/Counter: {14 - step}/15", Lines());
             Assert.Equal(texts[step], Text("GameText"));
             for (int tier = 0; tier < 4; tier++)
                 Assert.Equal(tier <= step, Lines()[^1].Contains("Bedroom Window/" + tiers[tier]));
         }
         Play("space", "wait 1");
-        Assert.Contains("Clock: 12:00 am", Lines());
+        Assert.Contains("Clock: 12:00 pm", Lines());
         Assert.Contains("ResourceBar/BarBG/Counter: 11/15", Lines());
     }
 
@@ -194,12 +194,15 @@ public class JobTests {
         Assert.Equal("", Text("GameText"));
         NextDay();
         Through(Right);
+        G.currentTime = 11;
+        Walk("Oven");
+        Play("space", "wait 1");
+        Assert.Contains("Clock: 12:00 pm", Lines());
         Walk("Fuse Box");
         Assert.Equal("Repair & Service (Consumes 2 Resource Points & 2 Hours)", Text("GameText"));
-        G.currentTime = 12;
         Play("space", "wait 1");
         Assert.Contains("Clock: 2:00 pm", Lines());
-        Assert.Contains("ResourceBar/BarBG/Counter: 13/15", Lines());
+        Assert.Contains("ResourceBar/BarBG/Counter: 12/15", Lines());
         NextDay();
         Through(Right);
         Walk("Refrigerator");
@@ -217,7 +220,7 @@ public class JobTests {
             Walk(waster);
             Play("space", "wait 1");
         }
-        Assert.Contains("Clock: 12:00 am", Lines());
+        Assert.Contains("Clock: 12:00 pm", Lines());
         Assert.Contains("SanityBar/BarBG/Counter: 11/15", Lines());
         Play("space", "wait 1");
         Assert.Contains("Clock: 1:00 pm", Lines());
@@ -242,9 +245,11 @@ public class JobTests {
     public void Job09_Fatigue() {
         NewGame();
         Walk("Radio");
-        G.hoursUsed = 19;
-        G.currentTime = 12;
+        G.hoursUsed = 18;
+        G.currentTime = 11;
         Play("wait 0.1", "space", "wait 1");
+        Assert.Contains("Clock: 12:00 pm", Lines());
+        Play("space", "wait 1");
         Assert.Contains("Clock: 1:00 pm", Lines());
         Assert.Contains("FadeToBlack/Caption: Fatique kicks in, you head to bed", Lines());
     }
@@ -268,6 +273,8 @@ public class JobTests {
         Assert.DoesNotContain("Bedroom Window/Tier2", screen[^1]);
         Assert.Contains("Checklist", screen[^1]);
         Through(Right);
+        Walk("Living Room Window");
+        Assert.Equal("This is destroyed, it can never be fixed", Text("GameText"));
         Assert.DoesNotContain("Plant Pot", Lines()[^1]);
         NextDay();
         Through(Right);
@@ -401,7 +408,7 @@ public class JobTests {
         int cost = offer == "Protect the Millers tonight (Consumes 2 Resource & 2 Hour(s))" ? 2 : 1;
         Assert.Equal($"Protect the Millers tonight (Consumes {cost} Resource & {cost} Hour(s))", offer);
         Play("space", "wait 1");
-        Assert.Contains("Clock: 10:00 am", Lines());
+        Assert.Contains($"Clock: {9 + cost}:00 am", Lines());
         Assert.Contains($"ResourceBar/BarBG/Counter: {15 - cost}/15", Lines());
         Assert.Equal("Thanks, we should make it through the night now.", Text("GameText"));
         Walk("Flat 2 Front Door");
@@ -415,6 +422,9 @@ public class JobTests {
     [Fact]
     public void Rule_ACostThePlayerCannotPayIsRefused() {
         NewGame();
+        Through(Right);
+        Walk("Oven");
+        Play("space", "wait 1");
         NextDay();
         G.currentNumResources = 1;
         Through(Right);
@@ -422,8 +432,8 @@ public class JobTests {
         Assert.Equal("I don't have enough resources to do this", Text("GameText"));
         Play("space", "wait 1");
         Assert.Contains("Clock: 8:00 am", Lines());
-        Walk("Living Room Window");
-        Assert.Equal("Strengthen To 75% (Consumes 1 Resource & 1 Hour)", Text("GameText"));
+        Walk("Oven");
+        Assert.Equal("Service (Consumes 1 Resource & 1 Hour)", Text("GameText"));
         Play("space", "wait 1");
         Assert.Contains("ResourceBar/BarBG/Counter: 0/15", Lines());
     }
