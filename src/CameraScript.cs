@@ -67,8 +67,7 @@ public class CameraScript : MonoBehaviour
     {
         float screenAspect = (float)Screen.width / (float)Screen.height;
         float cameraHeight = camera.orthographicSize * 2;
-        Bounds bounds = new Bounds(pos, new Vector3(cameraHeight * screenAspect, cameraHeight, 0));
-        return bounds;
+        return new Bounds(pos, new Vector3(cameraHeight * screenAspect, cameraHeight, 0));
     }
 
     /// <summary>

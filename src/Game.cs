@@ -101,7 +101,7 @@ public class Game : Singleton<Game> {
         _resourceCounter = GameObject.Find("ResourceBar/BarBG/Counter").GetComponent<Text>();
         // The fill is the fraction full. For example, 15 of 15 gives 1.0 and 5 of 15 gives about
         // 0.33.
-        _resourceBarImage.fillAmount = (1.0f / (float)maxResources) * (float)_currentNumResources;
+        _resourceBarImage.fillAmount = (1.0f / maxResources) * _currentNumResources;
         _resourceCounter.text = _currentNumResources.ToString() + "/" + maxResources.ToString();
 
         _clock = GameObject.Find("Clock").GetComponent<Text>();
@@ -298,7 +298,7 @@ public class Game : Singleton<Game> {
         // a black screen.
         yield return new WaitForSeconds(1.1f);
         // Control is not re-enabled here; StartMonologue returns it after the monologue.
-        Singleton<Player>.Instance.MoveRooms(GameObject.Find("Bedroom").GetComponent<Room>(), GameObject.Find("MainStartPoint").transform, false, true);
+        Player.Instance.MoveRooms(GameObject.Find("Bedroom").GetComponent<Room>(), GameObject.Find("MainStartPoint").transform, false, true);
         _gameTextTxt.text = string.Empty;
         _gameText.FadeOut(0.0f, 0f);
 
@@ -343,7 +343,7 @@ public class Game : Singleton<Game> {
                     _currentNumResources = Mathf.Clamp(_currentNumResources, 0f, 15f);
                 }
             }
-            _resourceBarImage.fillAmount = (1.0f / (float)maxResources) * (float)_currentNumResources;
+            _resourceBarImage.fillAmount = (1.0f / maxResources) * _currentNumResources;
             _resourceCounter.text = _currentNumResources.ToString() + "/" + maxResources.ToString();
         }
 

@@ -34,7 +34,7 @@ public class MapControl : MonoBehaviour {
     bool _coolingDown;  
 
     void Awake() {
-        apartments = Resources.FindObjectsOfTypeAll<Apartment>() as Apartment[];
+        apartments = Resources.FindObjectsOfTypeAll<Apartment>();
         currentSelectedApartment = startApartment;
         // startApartment must be assigned in the inspector or this throws.
         currentSelectedApartment.selected = true;
