@@ -277,7 +277,7 @@ public class ActionTrigger : MonoBehaviour
 
             case ACTION_TYPE.SLEEP:
 
-                if (Game.Instance.hoursUsed < 16)
+                if (Game.Instance.hoursUsed < Game.Instance.hoursUsedAim)
                 {
                     _gameTextTxt.text = cantSleepText;
                     _available = false;

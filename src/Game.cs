@@ -199,8 +199,8 @@ public class Game : Singleton<Game> {
     Text _clock;
 
     /// <summary>
-    /// The setter clamps to 0–15 and redraws. Writing the current value again does nothing, not
-    /// even a redraw.
+    /// The setter clamps to 0–maxResources and redraws. Writing the current value again does
+    /// nothing, not even a redraw.
     /// </summary>
     public float currentNumResources {
         get { return _currentNumResources; }
@@ -208,7 +208,7 @@ public class Game : Singleton<Game> {
             if(_currentNumResources != value) {
                 _currentNumResources = value;
 
-                _currentNumResources = Mathf.Clamp(_currentNumResources, 0f, 15f);
+                _currentNumResources = Mathf.Clamp(_currentNumResources, 0f, maxResources);
 
                 _resourceBarImage.fillAmount = (1.0f / maxResources) * _currentNumResources;
                 _resourceCounter.text = _currentNumResources.ToString() + "/" + maxResources.ToString();
@@ -227,7 +227,7 @@ public class Game : Singleton<Game> {
             if(_currentSanity != value) {
                 _currentSanity = value;
 
-                _currentSanity = Mathf.Clamp(_currentSanity, 0f, 15f);
+                _currentSanity = Mathf.Clamp(_currentSanity, 0f, maxSanity);
 
                 _sanityBarImage.fillAmount = (1.0f / maxSanity) * _currentSanity;
                 _sanityCounter.text = _currentSanity.ToString() + "/" + maxSanity.ToString();
@@ -340,7 +340,7 @@ public class Game : Singleton<Game> {
             foreach(ActionTrigger at in actionTriggers) {
                 if(at.actionType == ActionTrigger.ACTION_TYPE.MAINTENANCE && !at.broken) {
                     _currentNumResources += 5;
-                    _currentNumResources = Mathf.Clamp(_currentNumResources, 0f, 15f);
+                    _currentNumResources = Mathf.Clamp(_currentNumResources, 0f, maxResources);
                 }
             }
             _resourceBarImage.fillAmount = (1.0f / maxResources) * _currentNumResources;
