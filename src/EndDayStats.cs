@@ -144,7 +144,7 @@ public class EndDayStats : MonoBehaviour {
         List<ActionTrigger> aliveFamilies = new List<ActionTrigger>();
 
         foreach (ActionTrigger at in Game.Instance.actionTriggers) {
-            // Only discovered families are judged; UNPROTECTED ones count as dead (-5 each),
+            // Only discovered families are judged; VULNERABLE ones count as dead (-5 each),
             // PROTECTED as survivors (+2 each).
             if (at.familyDiscovered && at.actionType == ActionTrigger.ACTION_TYPE.FAMILY && at._currentFamilyTier == ActionTrigger.FAMILY_TIERS.VULNERABLE)
                 deadFamilies.Add(at);
