@@ -564,8 +564,6 @@ public class ActionTrigger : MonoBehaviour
         switch (st)
         {
             case STRENGTHEN_TIERS.NONE:
-                broken = true;
-                return STRENGTHEN_TIERS.BROKEN;
             case STRENGTHEN_TIERS.FIRST_TIER:
                 broken = true;
                 return STRENGTHEN_TIERS.BROKEN;
